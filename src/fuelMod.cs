@@ -295,8 +295,8 @@ namespace velbeRa
             //fillups and vars
             ronPrice = Settings.GetValueInteger("RONPRICE", "FUELPRICE", 100);
             // The station prices read from the XML files are what refuelCar charges; these setting
-            // prices are loaded here but not read by refuelCar. mobilePrice becomes the temporary
-            // station's mPrice.
+            // prices are loaded here but not read by refuelCar. mobilePrice becomes both prices of the
+            // temporary station.
             terrPrice = Settings.GetValueInteger("TERRPRICE", "FUELPRICE", 150);
             globalPrice = Settings.GetValueInteger("GLOBEPRICE", "FUELPRICE", 200);
             mobilePrice = Settings.GetValueInteger("MOBILEPRICE", "FUELPRICE", 500);
@@ -530,8 +530,8 @@ namespace velbeRa
             XmlText pr = doc.CreateTextNode(newPetPrice.ToString());
             XmlText dis = doc.CreateTextNode(newDiseelprice.ToString());
 
-            diesel.AppendChild(pr);
-            petrol.AppendChild(dis);
+            petrol.AppendChild(pr);
+            diesel.AppendChild(dis);
 
             root.AppendChild(diesel);
             root.AppendChild(petrol);
@@ -1133,15 +1133,15 @@ namespace velbeRa
                         // again.
                         nooseAdded = true;
                     }
-                    if (nooseAdded)
+                }
+                if (nooseAdded)
+                {
+                    if (Player.Character.Position.DistanceTo(nooseVeh.Position) > 50)
                     {
-                        if (Player.Character.Position.DistanceTo(nooseVeh.Position) > 50)
-                        {
-                            nooseVeh.NoLongerNeeded();
-                            nooseVeh.Explode();
-                            nooseAdded = false;
-                            emergCalled = false;
-                        }
+                        nooseVeh.NoLongerNeeded();
+                        nooseVeh.Explode();
+                        nooseAdded = false;
+                        emergCalled = false;
                     }
                 }
             }
@@ -1232,6 +1232,7 @@ namespace velbeRa
                         mfg.mName = "Mobile Station";
                         mfg.mPosition = Player.Character.Position;
                         mfg.mPrice = mobilePrice;
+                        mfg.iFDprice = mobilePrice;
                         mfg.fFradius = 5;
                         mfg.ID = 662;
                         fStations.Add(mfg);
@@ -1837,11 +1838,13 @@ namespace velbeRa
 
         /// <summary>
         /// Appends one Car element per entry to the existing carStore.xml, closes the stream and
-        /// saves over the file. Existing elements are kept.
+        /// saves over the file. Existing elements are kept, and the entries join pStorage, where
+        /// trackCars keeps them up to date.
         /// </summary>
         public void saveCarStore(List<carStore> cs)
         {
             int counter = 1;
+            pStorage.AddRange(cs);
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
             FileStream file = new FileStream(dataPath + "/carStore.xml", FileMode.Open);

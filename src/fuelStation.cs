@@ -4,10 +4,26 @@ using System.Windows.Forms;
 
 namespace velbeRa
 {
+	/* Name: fuelPump
+	* Desc: a pump of a fuel-station, with its fuel type and checkpoint
+	*/
 	public class fuelPump
 	{
+		public int ID;
+		public int stationID;
+		public String stationName;
+		public Vector3 pos;
+		public int fuelType;
+		public Checkpoint c;
+
 		public fuelPump()
 		{
+		}
+
+		public bool isAtStation(Vector3 playerPos)
+		{
+			/* the pump reaches as far as its checkpoint's diameter */
+			return playerPos.DistanceTo(pos) < c.Diameter;
 		}
 	}
 	
@@ -19,16 +35,24 @@ namespace velbeRa
 		private String sFname;
 		
 		private int iFprice;
+		public int iFDprice;	/* diesel price */
+		public int ID;
+		public Blip b;
 		
-		private Vector3 vFposition;
-		private float fFradius;
+		public Vector3 vFposition;
+		public float fFradius;
 		
-		public fuelStation(Vector3 cPos, float cRad, int cPrice, String cName)
+		public fuelStation()
+		{
+		}
+		
+		public fuelStation(Vector3 cPos, float cRad, int cPrice, int cDieselPrice, String cName)
 		{
 			vFposition = cPos;
 			fFradius = cRad;
 			
 			iFprice = cPrice;
+			iFDprice = cDieselPrice;
 			sFname = cName;
 		}
 		
@@ -144,6 +168,11 @@ namespace velbeRa
 		private String modelHash;
 		private float fuelDrain;
 		private int tankSize;
+		public int fuelType;	/* 0 petrol, 1 diesel */
+
+		public carInfo()
+		{
+		}
 
 		public carInfo(String name, String model, float fd, int ts)
 		{
@@ -156,21 +185,25 @@ namespace velbeRa
 		public String Name
 		{
 			get { return carName; }
+			set { carName = value; }
 		}
 		
 		public String Hash
 		{
 			get { return modelHash; }
+			set { modelHash = value; }
 		}
 		
 		public float Drain
 		{
 			get { return fuelDrain; }
+			set { fuelDrain = value; }
 		}
 	 
 		public int Tank
 		{
 			get { return tankSize; }
+			set { tankSize = value; }
 		}
 	}
 }
