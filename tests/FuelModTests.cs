@@ -58,9 +58,7 @@ public class JobTests
             host.Enter("PACKER");
             host.Tick();
             float before = host.Fuel();
-            host.Me.LeaveVehicle();
-            host.Player.Money = 1000;
-            host.Refuel();
+            Assert.Equal(150, host.BuyFuel());
             host.Refuel();
             Assert.Equal(700, host.Player.Money);
             Host.Near(before + 20, host.Fuel());
@@ -174,10 +172,7 @@ public class JobTests
             host.Tick();
             Assert.True(car.Speed == 0 && tanker.Speed == 0);
             Assert.Contains("Yellow checkpoint, diameter 3", host.Take());
-            host.Me.LeaveVehicle();
-            host.Player.Money = 1000;
-            host.Refuel();
-            Assert.Equal(700, host.Player.Money);
+            Assert.Equal(300, host.BuyFuel());
         }
     }
 
@@ -199,10 +194,7 @@ public class JobTests
                 host.GoTo(model == "SULTAN" ? 302 : 308, 300, 5);
                 host.Enter(model);
                 host.Tick();
-                host.Me.LeaveVehicle();
-                host.Player.Money = 1000;
-                host.Refuel();
-                Assert.Equal(model == "SULTAN" ? 830 : 820, host.Player.Money);
+                Assert.Equal(model == "SULTAN" ? 170 : 180, host.BuyFuel());
             }
         }
     }
@@ -233,10 +225,7 @@ public class JobTests
             Assert.Contains("New vehicle successfully added to db", host.Frame());
             XElement added = XDocument.Load(host.Data + "carDB.xml").Root.Elements("Car").Last();
             Assert.Equal("INFERNUS|418536135|0.2|1000|Diesel", added.Attribute("Name").Value + "|" + string.Join("|", added.Elements().Select(e => e.Value)));
-            host.Me.LeaveVehicle();
-            host.Player.Money = 1000;
-            host.Refuel();
-            Assert.Equal(850, host.Player.Money);
+            Assert.Equal(150, host.BuyFuel());
         }
     }
 

@@ -68,6 +68,15 @@ sealed class Host : IDisposable
         Script.ReleaseKey(Keys.R);
     }
 
+    /// <summary>Out of the vehicle with 1000 money, the refuel key held for one tick: what it cost.</summary>
+    public int BuyFuel()
+    {
+        Me.LeaveVehicle();
+        Player.Money = 1000;
+        Refuel();
+        return 1000 - Player.Money;
+    }
+
     public string Frame()
     {
         Take();

@@ -33,7 +33,7 @@ namespace GTA
             get
             {
                 if (settings == null)
-                    settings = new SettingsFile(Path.Combine(Path.Combine(Game.InstallFolder, "scripts"), GetType().Assembly.GetName().Name + ".ini"));
+                    settings = new SettingsFile(Path.Combine(Game.InstallFolder, "scripts", GetType().Assembly.GetName().Name + ".ini"));
                 return settings;
             }
         }
