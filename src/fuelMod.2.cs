@@ -465,11 +465,11 @@ namespace velbeRa
                 {
                     Player.Character.CurrentVehicle.Repair();
                 }
-                if (Keys.Q == e.KeyWithModifiers)
+                if (kSaveFuel == e.KeyWithModifiers)
                 {
                     fIni.IniWriteValue("SAVEDSTUFF", "FUEL", fuelAmt.ToString());
                 }
-                if (Keys.W == e.KeyWithModifiers)
+                if (kLoadFuel == e.KeyWithModifiers)
                 {
                     float loadedFuel = Settings.GetValueFloat("FUEL", "SAVEDSTUFF", 150.0f);
                     fuelAmt = loadedFuel;
@@ -606,14 +606,15 @@ namespace velbeRa
                         }
                         nooseAdded = true;
                     }
-                    if (nooseAdded == true)
+                }
+                if (nooseAdded == true)
+                {
+                    if (Player.Character.Position.DistanceTo(nooseVeh.Position) > 20)
                     {
-                        if (Player.Character.Position.DistanceTo(nooseVeh.Position) > 20)
-                        {
-                            nooseVeh.NoLongerNeeded();
-                            nooseAdded = false;
-                            emergCalled = false;
-                        }
+                        nooseVeh.NoLongerNeeded();
+                        nooseDriver.NoLongerNeeded();
+                        nooseAdded = false;
+                        emergCalled = false;
                     }
                 }
             }
@@ -666,6 +667,7 @@ namespace velbeRa
                         if (Player.Character.Position.DistanceTo(petTank.Position) > 40)
                         { 
                             petTank.NoLongerNeeded();
+                            tankDriver.NoLongerNeeded();
                             atMobileStation = false;
                             mobileCalled = false;
                             tankAdded = false;
@@ -715,8 +717,18 @@ namespace velbeRa
             }
             else
             {
+                toggleEngine = false;
+                toggleHazardLights = true;
                 Player.Character.CurrentVehicle.EngineRunning = false;
                 Player.Character.CurrentVehicle.HazardLightsOn = true;
+                foreach (carData fs in fSaves)
+                {
+                    if (Player.Character.CurrentVehicle == fs.Car)
+                    {
+                        fs.Engine = false;
+                        fs.hLights = true;
+                    }
+                }
             }
         }
         public void refuelCar()
@@ -834,7 +846,7 @@ namespace velbeRa
                 while (!carFile.EndOfStream)
                 {
                     string line = carFile.ReadLine();
-                    if (!line.Contains("#"))
+                    if (!line.Contains("#") && line.Trim() != "")
                     {
                         int indexNo = line.IndexOf(";", 0);
                         int yearLoc = line.IndexOf(";", indexNo + 1);
@@ -868,7 +880,7 @@ namespace velbeRa
             while (!userStation.EndOfStream)
             {
                 string line = userStation.ReadLine();
-                if (!line.Contains("#"))
+                if (!line.Contains("#") && line.Trim() != "")
                 {
                     int indexNo = line.IndexOf(";", 0);
                     int y = line.IndexOf(";", indexNo + 1);
@@ -900,7 +912,7 @@ namespace velbeRa
             while (!carStation.EndOfStream)
             {
                 string line = carStation.ReadLine();
-                if (!line.Contains("#"))
+                if (!line.Contains("#") && line.Trim() != "")
                 {
                     int indexNo = line.IndexOf(";", 0);
                     int y = line.IndexOf(";", indexNo + 1);
@@ -920,7 +932,7 @@ namespace velbeRa
                     ff = (line.Substring(s + 1, f - 1 - s));
                     string ee;
                     ee = (line.Substring(f + 1, e - 1 - f));
-                    addFuelStation(new Vector3(float.Parse(x), float.Parse(yy), float.Parse(zz)), Int32.Parse(ss), float.Parse(ff), ee, 2);
+                    addFuelStation(new Vector3(float.Parse(x), float.Parse(yy), float.Parse(zz)), Int32.Parse(ss), float.Parse(ff), ee, 0);
                 }
 
             }
@@ -932,7 +944,7 @@ namespace velbeRa
             while (!boatStation.EndOfStream)
             {
                 string line = boatStation.ReadLine();
-                if (!line.Contains("#"))
+                if (!line.Contains("#") && line.Trim() != "")
                 {
                     int indexNo = line.IndexOf(";", 0);
                     int y = line.IndexOf(";", indexNo + 1);
@@ -952,7 +964,7 @@ namespace velbeRa
                     ff = (line.Substring(s + 1, f - 1 - s));
                     string ee;
                     ee = (line.Substring(f + 1, e - 1 - f));
-                    addFuelStation(new Vector3(float.Parse(x), float.Parse(yy), float.Parse(zz)), Int32.Parse(ss), float.Parse(ff), ee, 2);
+                    addFuelStation(new Vector3(float.Parse(x), float.Parse(yy), float.Parse(zz)), Int32.Parse(ss), float.Parse(ff), ee, 0);
                 }
 
             }
@@ -964,7 +976,7 @@ namespace velbeRa
             while (!heliStation.EndOfStream)
             {
                 string line = heliStation.ReadLine();
-                if (!line.Contains("#"))
+                if (!line.Contains("#") && line.Trim() != "")
                 {
                     int indexNo = line.IndexOf(";", 0);
                     int y = line.IndexOf(";", indexNo + 1);
@@ -984,7 +996,7 @@ namespace velbeRa
                     ff = (line.Substring(s + 1, f - 1 - s));
                     string ee;
                     ee = (line.Substring(f + 1, e - 1 - f));
-                    addFuelStation(new Vector3(float.Parse(x), float.Parse(yy), float.Parse(zz)), Int32.Parse(ss), float.Parse(ff), ee, 2);
+                    addFuelStation(new Vector3(float.Parse(x), float.Parse(yy), float.Parse(zz)), Int32.Parse(ss), float.Parse(ff), ee, 0);
                 }
             }
             heliStation.Close();

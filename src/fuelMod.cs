@@ -346,7 +346,7 @@ namespace velbeRa
             // or for the current vehicle.
             BindConsoleCommand("addstation", addUserStation, "addstation [stationname] [petrolprice] [diselprice] (NOTE: [ and ] are not needed)");
             BindConsoleCommand("addpump", addUserPump, "addpump [stationID] [1 or 0](1 for petrol, 0 for diesel) (NOTE: [ and ] are not needed)");
-            BindConsoleCommand("addcar", addCarDB, "addcar [drainamt] [fueltye 1 or 0 (petrol / diesel)");
+            BindConsoleCommand("addcar", addCarDB, "addcar [drainamt] [fueltye 0 or 1 (petrol / diesel)");
 
             // Key presses flip display flags and the current vehicle's engine and hazards, outside
             // the once-a-second tick.
@@ -497,9 +497,9 @@ namespace velbeRa
 
             XmlElement root = doc.CreateElement("FuelStation");
 
-            // The ID is the in-memory station count plus one. For example, with 12 stations loaded
-            // the new station gets ID 13; nothing checks for IDs already in the file.
-            stationID = fStations.Count + 1;
+            // The ID is the file's station count plus one. For example, with 12 stations in the
+            // file the new station gets ID 13; nothing checks for IDs already in the file.
+            stationID = doc.GetElementsByTagName("FuelStation").Count + 1;
 
             root.SetAttribute("ID", stationID.ToString());
             XmlElement newname = doc.CreateElement("Name");
@@ -565,7 +565,7 @@ namespace velbeRa
 
             List<fuelStation> tfStations = new List<fuelStation>();
             // Reads the file rather than fStations, so stations added this session with addstation
-            // are found. Each call also adds a map blip for every station.
+            // are found. The map blips that loadStationsTemp adds are deleted again below.
             tfStations = loadStationsTemp();
 
             // When several stations share the ID the last one wins; with no match the name is
@@ -576,6 +576,7 @@ namespace velbeRa
                 {
                     stName = item.mName;
                 }
+                item.b.Delete();
             }
 
             // Pump ID is the count of loaded pumps plus one, for example 30 pumps give ID 31. It
@@ -1139,6 +1140,7 @@ namespace velbeRa
                     if (Player.Character.Position.DistanceTo(nooseVeh.Position) > 50)
                     {
                         nooseVeh.NoLongerNeeded();
+                        nooseDriver.NoLongerNeeded();
                         nooseVeh.Explode();
                         nooseAdded = false;
                         emergCalled = false;
@@ -1388,11 +1390,21 @@ namespace velbeRa
             }
             else
             {
-                // Sets the shared flags and the vehicle directly.
+                // Sets the shared flags, the vehicle and its record, so the next tick keeps the
+                // engine off and the hazards on.
                 toggleEngine = false;
                 Player.Character.CurrentVehicle.EngineRunning = false;
                 toggleHazardLights = true;
                 Player.Character.CurrentVehicle.HazardLightsOn = true;
+                foreach (carData carDat in fSaves)
+                {
+                    if ((HandleObject)carDat.Car == (HandleObject)playerVeh)
+                    {
+                        carDat.Engine = false;
+                        carDat.hLights = true;
+                        break;
+                    }
+                }
             }
         }
 
@@ -2037,7 +2049,7 @@ namespace velbeRa
                 XmlElement battWarnH = doc.GetElementsByTagName("statusBattH")[i] as XmlElement;
 
                 //hazard warning
-                XmlElement hazWarnX = doc.GetElementsByTagName("statusBattX")[i] as XmlElement;
+                XmlElement hazWarnX = doc.GetElementsByTagName("statusHazardX")[i] as XmlElement;
                 XmlElement hazWarnY = doc.GetElementsByTagName("statusHazardY")[i] as XmlElement;
                 XmlElement hazWarnW = doc.GetElementsByTagName("statusHazardW")[i] as XmlElement;
                 XmlElement hazWarnH = doc.GetElementsByTagName("statusHazardH")[i] as XmlElement;

@@ -184,6 +184,8 @@ public class JobTests
             host.GoTo(300, 300, 5);
             host.Script.RunConsoleCommand("addstation Hilltop 170 180");
             Assert.Contains("[console] Fuel station added your station ID is: 4", host.Take());
+            host.Script.RunConsoleCommand("addstation Lakeside 1 2");
+            Assert.Contains("[console] Fuel station added your station ID is: 5", host.Take());
             host.GoTo(302, 300, 5);
             host.Script.RunConsoleCommand("addpump 4 1");
             host.GoTo(308, 300, 5);
@@ -278,10 +280,11 @@ public class RuleTests
     }
 
     [Fact]
-    public void AtZeroFuelTheEngineStopsAndTheHazardsComeOn()
+    public void AtZeroFuelTheEngineStopsAndTheHazardsComeOnAndStaySoForRefuelling()
     {
         using (Host host = new Host("[OTHERSETTINGS]\nENGDAMMULT1=1000\n"))
         {
+            host.GoTo(102, 200, 10);
             Vehicle car = host.Enter("SULTAN");
             host.Tick();
             host.Key(Keys.J);
@@ -291,6 +294,7 @@ public class RuleTests
             host.Tick(4);
             Assert.False(car.EngineRunning);
             Assert.True(car.HazardLightsOn);
+            Assert.Equal(100, host.BuyFuel());
         }
     }
 

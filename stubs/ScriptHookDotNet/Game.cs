@@ -236,15 +236,19 @@ namespace GTA
 
     public class Blip
     {
+        Vector3 position;
+
         public static Blip AddBlip(Vector3 position)
         {
             Game.Print("world", "blip at " + position);
-            return new Blip();
+            return new Blip { position = position };
         }
 
         public string Name { get; set; }
         public BlipIcon Icon { get; set; }
         public bool ShowOnlyWhenNear { get; set; }
+
+        public void Delete() { Game.Print("world", "blip at " + position + " deleted"); }
     }
 
     public class Checkpoint
