@@ -13,7 +13,6 @@ using System.IO;
 using Microsoft.Win32;
 using System.Collections.Generic;
 using GTA;
-using GTA.@base;
 using GTA.Native;
 using System.Media;
 using System.Xml;
@@ -90,8 +89,8 @@ namespace velbeRa
         List<fuelStation> fStations;
         List<fuelPump> fPumps;
         /// <summary>
-        /// One record per vehicle the player has sat in, found again by comparing the vehicle as a
-        /// HandleObject. It holds fuel, engine, hazard and engine health values.
+        /// One record per vehicle the player has sat in, found again by comparing the vehicle. It
+        /// holds fuel, engine, hazard and engine health values.
         /// </summary>
         List<carData> fSaves;
         /// <summary>
@@ -687,7 +686,7 @@ namespace velbeRa
                 // entry in fSaves.
                 exists = fSaves.FindAll(delegate(carData fs)
                 {
-                    return (HandleObject)fs.Car == (HandleObject)playerVeh;
+                    return fs.Car == playerVeh;
                 });
 
                 if(exists.Count == 0)
@@ -707,7 +706,7 @@ namespace velbeRa
                     // hazard states; the first match wins.
                     foreach (carStore cs in pStorage)
                     {
-                        if((HandleObject)cs.veh == (HandleObject)newCarData.Car)
+                        if(cs.veh == newCarData.Car)
                         {
                             newCarData.EngineHP = cs.engineDam;
                             newCarData.Fuel = cs.fuelLeft;
@@ -723,7 +722,7 @@ namespace velbeRa
                 // handler read.
                 foreach (carData carDat in fSaves)
                 {
-                    if ((HandleObject)carDat.Car == (HandleObject)playerVeh)
+                    if (carDat.Car == playerVeh)
                     {
                         toggleHazardLights = carDat.hLights;
                         toggleEngine = carDat.Engine;
@@ -778,7 +777,7 @@ namespace velbeRa
                     // is changed only in useFuel and refuelCar.
                     foreach (carData carDat in fSaves)
                     {
-                        if ((HandleObject)carDat.Car == (HandleObject)playerVeh)
+                        if (carDat.Car == playerVeh)
                         {
                             fuelAmt = carDat.Fuel;
                             break;
@@ -987,7 +986,7 @@ namespace velbeRa
                     // Updates every matching record, not only the first.
                     foreach (carData carDat in fSaves)
                     {
-                        if ((HandleObject)Player.Character.CurrentVehicle == (HandleObject)carDat.Car)
+                        if (Player.Character.CurrentVehicle == carDat.Car)
                         {
                             carDat.hLights = toggleHazardLights;
                         }
@@ -1000,7 +999,7 @@ namespace velbeRa
                     Player.Character.CurrentVehicle.EngineRunning = toggleEngine;
                     foreach (carData carDat in fSaves)
                     {
-                        if ((HandleObject)Player.Character.CurrentVehicle == (HandleObject)carDat.Car)
+                        if (Player.Character.CurrentVehicle == carDat.Car)
                         {
                             carDat.Engine = toggleEngine;
                         }
@@ -1109,7 +1108,7 @@ namespace velbeRa
                         {
                             foreach (carData carDat in fSaves)
                             {
-                                if ((HandleObject)Player.Character.CurrentVehicle == (HandleObject)carDat.Car)
+                                if (Player.Character.CurrentVehicle == carDat.Car)
                                 {
                                     carDat.Fuel = 100;
                                 }
@@ -1119,7 +1118,7 @@ namespace velbeRa
 
                             foreach (carData carDat in fSaves)
                             {
-                                if ((HandleObject)Player.Character.CurrentVehicle == (HandleObject)carDat.Car)
+                                if (Player.Character.CurrentVehicle == carDat.Car)
                                 {
                                     carDat.Engine = true;
                                 }
@@ -1379,7 +1378,7 @@ namespace velbeRa
                 valx = fAmt;
                 foreach (carData carDat in fSaves)
                 {
-                    if ((HandleObject)carDat.Car == (HandleObject)playerVeh)
+                    if (carDat.Car == playerVeh)
                     {
                         // Only the record changes here; fuelAmt and the needle catch up on the
                         // next tick.
@@ -1398,7 +1397,7 @@ namespace velbeRa
                 Player.Character.CurrentVehicle.HazardLightsOn = true;
                 foreach (carData carDat in fSaves)
                 {
-                    if ((HandleObject)carDat.Car == (HandleObject)playerVeh)
+                    if (carDat.Car == playerVeh)
                     {
                         carDat.Engine = false;
                         carDat.hLights = true;
@@ -1446,7 +1445,7 @@ namespace velbeRa
                         {                      
                             // Only the record for the last vehicle is handled. Vehicles the tick
                             // never recorded cannot be refueled and get no message.
-                            if ((HandleObject)carDat.Car == (HandleObject)Player.LastVehicle)
+                            if (carDat.Car == Player.LastVehicle)
                             {
                                 if (carDat.Engine == false)
                                 {
@@ -1525,7 +1524,7 @@ namespace velbeRa
             float y = playerPos.Y - position.Y;
             float z = playerPos.Z - position.Z;
 
-            if (Convert.ToSingle(x) < radius && Convert.ToSingle(x) > -(radius) && Convert.ToSingle(y) < radius && Convert.ToSingle(y) > -(radius) && Convert.ToSingle(z) < radius && Convert.ToSingle(z) > -(radius))
+            if (x < radius && x > -radius && y < radius && y > -radius && z < radius && z > -radius)
                 return true;
 
             return false;
@@ -1566,8 +1565,6 @@ namespace velbeRa
                     {
                         Game.Console.Print("check entry in cardata");
 
-                        // This compares the Vehicle objects directly, while the rest of the class
-                        // compares vehicles cast to HandleObject.
                         if (cd.Car == cs.veh)
                         {
                             Game.Console.Print("set fuel");
@@ -1603,13 +1600,13 @@ namespace velbeRa
             // element makes the indexer return null and InnerText throw.
             for (int i = 0; i < prIDs.Count; i++)
             {
-                XmlElement idEle = (XmlElement)doc.GetElementsByTagName("FuelPump")[i] as XmlElement;
-                XmlElement stIDEle = (XmlElement)doc.GetElementsByTagName("StationID")[i] as XmlElement;
-                XmlElement pXEle = (XmlElement)doc.GetElementsByTagName("PositionX")[i] as XmlElement;
-                XmlElement pYEle = (XmlElement)doc.GetElementsByTagName("PositionY")[i] as XmlElement;
-                XmlElement pZEle = (XmlElement)doc.GetElementsByTagName("PositionZ")[i] as XmlElement;
-                XmlElement ftEle = (XmlElement)doc.GetElementsByTagName("FuelType")[i] as XmlElement;
-                XmlElement sNEle = (XmlElement)doc.GetElementsByTagName("StationName")[i] as XmlElement;
+                XmlElement idEle = doc.GetElementsByTagName("FuelPump")[i] as XmlElement;
+                XmlElement stIDEle = doc.GetElementsByTagName("StationID")[i] as XmlElement;
+                XmlElement pXEle = doc.GetElementsByTagName("PositionX")[i] as XmlElement;
+                XmlElement pYEle = doc.GetElementsByTagName("PositionY")[i] as XmlElement;
+                XmlElement pZEle = doc.GetElementsByTagName("PositionZ")[i] as XmlElement;
+                XmlElement ftEle = doc.GetElementsByTagName("FuelType")[i] as XmlElement;
+                XmlElement sNEle = doc.GetElementsByTagName("StationName")[i] as XmlElement;
 
                 fuelPump newFP = new fuelPump();
                 // The pump's ID comes from the element's ID attribute; a missing or non-numeric
@@ -1673,13 +1670,13 @@ namespace velbeRa
 
             for (int i = 0; i < prIDs.Count; i++)
             {
-                XmlElement idEle = (XmlElement)doc.GetElementsByTagName("FuelStation")[i] as XmlElement;
-                XmlElement nameEle = (XmlElement)doc.GetElementsByTagName("Name")[i] as XmlElement;
-                XmlElement pXEle = (XmlElement)doc.GetElementsByTagName("PositionX")[i] as XmlElement;
-                XmlElement pYEle = (XmlElement)doc.GetElementsByTagName("PositionY")[i] as XmlElement;
-                XmlElement pZEle = (XmlElement)doc.GetElementsByTagName("PositionZ")[i] as XmlElement;
-                XmlElement pPriceEle = (XmlElement)doc.GetElementsByTagName("PetrolPrice")[i] as XmlElement;
-                XmlElement dPriceEle = (XmlElement)doc.GetElementsByTagName("DieselPrice")[i] as XmlElement;
+                XmlElement idEle = doc.GetElementsByTagName("FuelStation")[i] as XmlElement;
+                XmlElement nameEle = doc.GetElementsByTagName("Name")[i] as XmlElement;
+                XmlElement pXEle = doc.GetElementsByTagName("PositionX")[i] as XmlElement;
+                XmlElement pYEle = doc.GetElementsByTagName("PositionY")[i] as XmlElement;
+                XmlElement pZEle = doc.GetElementsByTagName("PositionZ")[i] as XmlElement;
+                XmlElement pPriceEle = doc.GetElementsByTagName("PetrolPrice")[i] as XmlElement;
+                XmlElement dPriceEle = doc.GetElementsByTagName("DieselPrice")[i] as XmlElement;
 
                 fuelStation newFStation = new fuelStation();
                 newFStation.ID = int.Parse(idEle.GetAttribute("ID"));
@@ -1721,13 +1718,13 @@ namespace velbeRa
 
             for (int i = 0; i < prIDs.Count; i++)
             {
-                XmlElement idEle = (XmlElement)doc.GetElementsByTagName("FuelStation")[i] as XmlElement;
-                XmlElement nameEle = (XmlElement)doc.GetElementsByTagName("Name")[i] as XmlElement;
-                XmlElement pXEle = (XmlElement)doc.GetElementsByTagName("PositionX")[i] as XmlElement;
-                XmlElement pYEle = (XmlElement)doc.GetElementsByTagName("PositionY")[i] as XmlElement;
-                XmlElement pZEle = (XmlElement)doc.GetElementsByTagName("PositionZ")[i] as XmlElement;
-                XmlElement pPriceEle = (XmlElement)doc.GetElementsByTagName("PetrolPrice")[i] as XmlElement;
-                XmlElement dPriceEle = (XmlElement)doc.GetElementsByTagName("DieselPrice")[i] as XmlElement;
+                XmlElement idEle = doc.GetElementsByTagName("FuelStation")[i] as XmlElement;
+                XmlElement nameEle = doc.GetElementsByTagName("Name")[i] as XmlElement;
+                XmlElement pXEle = doc.GetElementsByTagName("PositionX")[i] as XmlElement;
+                XmlElement pYEle = doc.GetElementsByTagName("PositionY")[i] as XmlElement;
+                XmlElement pZEle = doc.GetElementsByTagName("PositionZ")[i] as XmlElement;
+                XmlElement pPriceEle = doc.GetElementsByTagName("PetrolPrice")[i] as XmlElement;
+                XmlElement dPriceEle = doc.GetElementsByTagName("DieselPrice")[i] as XmlElement;
 
                 fuelStation newFStation = new fuelStation();
                 newFStation.ID = int.Parse(idEle.GetAttribute("ID"));
@@ -1766,12 +1763,12 @@ namespace velbeRa
 
             for (int i = 0; i < cars.Count; i++)
             {
-                XmlElement carEle = (XmlElement)doc.GetElementsByTagName("Car")[i] as XmlElement;
-                XmlElement hashEle = (XmlElement)doc.GetElementsByTagName("Hash")[i] as XmlElement;
-                XmlElement drainEle = (XmlElement)doc.GetElementsByTagName("DrainAmt")[i] as XmlElement;
-                XmlElement tankEle = (XmlElement)doc.GetElementsByTagName("TankSize")[i] as XmlElement;
-                XmlElement nameEle = (XmlElement)doc.GetElementsByTagName("Name")[i] as XmlElement;
-                XmlElement fTyEle = (XmlElement)doc.GetElementsByTagName("FuelType")[i] as XmlElement;
+                XmlElement carEle = doc.GetElementsByTagName("Car")[i] as XmlElement;
+                XmlElement hashEle = doc.GetElementsByTagName("Hash")[i] as XmlElement;
+                XmlElement drainEle = doc.GetElementsByTagName("DrainAmt")[i] as XmlElement;
+                XmlElement tankEle = doc.GetElementsByTagName("TankSize")[i] as XmlElement;
+                XmlElement nameEle = doc.GetElementsByTagName("Name")[i] as XmlElement;
+                XmlElement fTyEle = doc.GetElementsByTagName("FuelType")[i] as XmlElement;
 
                 carInfo newC = new carInfo();
                 newC.Hash = hashEle.InnerText;
@@ -1812,17 +1809,17 @@ namespace velbeRa
 
             for (int i = 0; i < cars.Count; i++)
             {
-                XmlElement carName = (XmlElement)doc.GetElementsByTagName("Car")[i] as XmlElement;
-                XmlElement hash = (XmlElement)doc.GetElementsByTagName("Hash")[i] as XmlElement;
-                XmlElement name = (XmlElement)doc.GetElementsByTagName("Name")[i] as XmlElement;
-                XmlElement posX = (XmlElement)doc.GetElementsByTagName("PosX")[i] as XmlElement;
-                XmlElement posY = (XmlElement)doc.GetElementsByTagName("PosY")[i] as XmlElement;
-                XmlElement posZ = (XmlElement)doc.GetElementsByTagName("PosZ")[i] as XmlElement;
-                XmlElement rotX = (XmlElement)doc.GetElementsByTagName("RotX")[i] as XmlElement;
-                XmlElement rotY = (XmlElement)doc.GetElementsByTagName("RotY")[i] as XmlElement;
-                XmlElement rotZ = (XmlElement)doc.GetElementsByTagName("RotZ")[i] as XmlElement;
-                XmlElement enDam = (XmlElement)doc.GetElementsByTagName("EngineDam")[i] as XmlElement;
-                XmlElement fuelLeft = (XmlElement)doc.GetElementsByTagName("FuelLeft")[i] as XmlElement;
+                XmlElement carName = doc.GetElementsByTagName("Car")[i] as XmlElement;
+                XmlElement hash = doc.GetElementsByTagName("Hash")[i] as XmlElement;
+                XmlElement name = doc.GetElementsByTagName("Name")[i] as XmlElement;
+                XmlElement posX = doc.GetElementsByTagName("PosX")[i] as XmlElement;
+                XmlElement posY = doc.GetElementsByTagName("PosY")[i] as XmlElement;
+                XmlElement posZ = doc.GetElementsByTagName("PosZ")[i] as XmlElement;
+                XmlElement rotX = doc.GetElementsByTagName("RotX")[i] as XmlElement;
+                XmlElement rotY = doc.GetElementsByTagName("RotY")[i] as XmlElement;
+                XmlElement rotZ = doc.GetElementsByTagName("RotZ")[i] as XmlElement;
+                XmlElement enDam = doc.GetElementsByTagName("EngineDam")[i] as XmlElement;
+                XmlElement fuelLeft = doc.GetElementsByTagName("FuelLeft")[i] as XmlElement;
 
                 
                 carStore newSCar = new carStore();
