@@ -681,11 +681,9 @@ namespace velbeRa
         #region 
         public void cleanFuelArray()
         {
-            Vehicle arrayCleaner;
             foreach (carData fs in fSaves)
             {
-                arrayCleaner = fs.Car;
-                if (!arrayCleaner.Exists())
+                if (!fs.Car.Exists())
                 {
                     theFs = fs;
                 }

@@ -479,11 +479,9 @@ namespace velbeRa
             string newName = p.ToString(0);
             int newPetPrice = p.ToInteger(1);
             int newDiseelprice = p.ToInteger(2);
-            Vector3 newPos = Vector3.Zero;
-
             // The station is placed at the player's feet, so the command is run standing at the
             // station.
-            newPos = Player.Character.Position;
+            Vector3 newPos = Player.Character.Position;
             
             //load file, open it, add node, save
             int stationID = 0;
@@ -562,10 +560,9 @@ namespace velbeRa
 
             string stName = "";
 
-            List<fuelStation> tfStations = new List<fuelStation>();
             // Reads the file rather than fStations, so stations added this session with addstation
             // are found. The map blips that loadStationsTemp adds are deleted again below.
-            tfStations = loadStationsTemp();
+            List<fuelStation> tfStations = loadStationsTemp();
 
             // When several stations share the ID the last one wins; with no match the name is
             // written as an empty string.
@@ -1237,7 +1234,6 @@ namespace velbeRa
                         mfg.fFradius = 5;
                         mfg.ID = 662;
                         fStations.Add(mfg);
-                        int last = fStations[(fStations.Count)-1].ID;
                         fuelPump fting = new fuelPump();
                         Checkpoint cp = new Checkpoint(); //change color on loadstation function
                         // Colour rule for the checkpoint: mobFT 0 gives yellow and 1 gives red,
@@ -1316,9 +1312,7 @@ namespace velbeRa
         {
             foreach (carData item in fSaves)
             {
-                Vehicle veh = item.Car;
-                bool exists = veh.Exists();
-                if (!exists)
+                if (!item.Car.Exists())
                 {
                     theFs = item;
                 }
