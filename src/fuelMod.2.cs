@@ -847,20 +847,20 @@ namespace velbeRa
                     if (!line.Contains("#") && line.Trim() != "")
                     {
                         int indexNo = line.IndexOf(";", 0);
-                        int yearLoc = line.IndexOf(";", indexNo + 1);
-                        int tankLoc = line.IndexOf(";", yearLoc + 1);
-                        int drainLoc = line.IndexOf(";", tankLoc + 1);
+                        int nameLoc = line.IndexOf(";", indexNo + 1);
+                        int drainLoc = line.IndexOf(";", nameLoc + 1);
+                        int tankLoc = line.IndexOf(";", drainLoc + 1);
 
                         string hash;
                         hash = (line.Substring(0, indexNo));
                         string vName;
-                        vName = (line.Substring(indexNo + 1, yearLoc - 1 - indexNo));
-                        string tankAmt;
-                        tankAmt = (line.Substring(yearLoc + 1, tankLoc - 1 - yearLoc));
+                        vName = (line.Substring(indexNo + 1, nameLoc - 1 - indexNo));
                         string vDrain;
-                        vDrain = (line.Substring(tankLoc + 1, drainLoc - 1 - tankLoc));
+                        vDrain = (line.Substring(nameLoc + 1, drainLoc - 1 - nameLoc));
+                        string tankAmt;
+                        tankAmt = (line.Substring(drainLoc + 1, tankLoc - 1 - drainLoc));
 
-                        carDB.Add(new carInfo(hash, vName, float.Parse(tankAmt), Int32.Parse(vDrain)));
+                        carDB.Add(new carInfo(hash, vName, float.Parse(vDrain), Int32.Parse(tankAmt)));
                         counter++;
                     }
 

@@ -57,7 +57,7 @@ namespace velbeRa
         /// </summary>
         float valx, valy;
 
-        Texture testBack;
+        Texture speedoBack;
         Texture speedNeedle;
         Texture fuelNeedle;
         Texture RPMDot;
@@ -156,7 +156,7 @@ namespace velbeRa
 
         Keys hazardToggle;
         Keys masterToggle;
-        Keys dispEngDam;
+        Keys dispRpm;
         Keys dispStatus;
         Keys dispSpeedo;
         Keys dispFuelGauge;
@@ -250,7 +250,7 @@ namespace velbeRa
 
             // Each texture is built from the raw bytes of a PNG in the skin's textures folder. A
             // missing file makes FileStream throw, and the constructor stops at that point.
-            testBack = new Texture(
+            speedoBack = new Texture(
                 StreamFile(cGauge.gPath + "speedoBack.png"));
             speedNeedle = new Texture(
                 StreamFile(cGauge.gPath + "speedNeedle.png"));
@@ -314,7 +314,7 @@ namespace velbeRa
             refuelKey = Settings.GetValueKey("REFUELKEY", "KEYS", System.Windows.Forms.Keys.R);
             engineToggle = Settings.GetValueKey("ENGINETOGGLE", "KEYS", System.Windows.Forms.Keys.J);
             lightsToggleKey = Settings.GetValueKey("TOGGLELIGHTS", "KEYS", System.Windows.Forms.Keys.X);
-            dispEngDam = Settings.GetValueKey("RPMTOGGLE", "KEYS", System.Windows.Forms.Keys.E);
+            dispRpm = Settings.GetValueKey("RPMTOGGLE", "KEYS", System.Windows.Forms.Keys.E);
             dispFuelGauge = Settings.GetValueKey("FUELGAUGETOGGLE", "KEYS", System.Windows.Forms.Keys.J);
             dispSpeedo = Settings.GetValueKey("SPEEDOTOGGLE", "KEYS", System.Windows.Forms.Keys.S);
             dispStatus = Settings.GetValueKey("STATUSTOGGLE", "KEYS", System.Windows.Forms.Keys.Q);
@@ -875,7 +875,7 @@ namespace velbeRa
                 {
                     // The speedometer back is drawn only in a vehicle, while the RPM and fuel
                     // backs below are drawn whenever their flags are on.
-                    e.Graphics.DrawSprite(testBack, cGauge.speedoBack.X, cGauge.speedoBack.Y, cGauge.speedoBack.Width, cGauge.speedoBack.Height, 0, System.Drawing.Color.White);
+                    e.Graphics.DrawSprite(speedoBack, cGauge.speedoBack.X, cGauge.speedoBack.Y, cGauge.speedoBack.Width, cGauge.speedoBack.Height, 0, System.Drawing.Color.White);
                 }
             }
 
@@ -959,7 +959,7 @@ namespace velbeRa
                 displaySpeedo = !displaySpeedo;
                 Game.DisplayText("Speedo display is: " + displaySpeedo.ToString());
             }
-            if (dispEngDam == e.KeyWithModifiers)
+            if (dispRpm == e.KeyWithModifiers)
             {
                 displayRpm = !displayRpm;
                 Game.DisplayText("RPM display is: " + displayRpm.ToString());
@@ -1226,15 +1226,15 @@ namespace velbeRa
 
                         // The station and the pump share ID 662 because refuelCar joins a pump to
                         // its station by stationID.
-                        fuelStation mfg = new fuelStation();
-                        mfg.mName = "Mobile Station";
-                        mfg.mPosition = Player.Character.Position;
-                        mfg.mPrice = mobilePrice;
-                        mfg.iFDprice = mobilePrice;
-                        mfg.fFradius = 5;
-                        mfg.ID = 662;
-                        fStations.Add(mfg);
-                        fuelPump fting = new fuelPump();
+                        fuelStation mobileStation = new fuelStation();
+                        mobileStation.mName = "Mobile Station";
+                        mobileStation.mPosition = Player.Character.Position;
+                        mobileStation.mPrice = mobilePrice;
+                        mobileStation.iFDprice = mobilePrice;
+                        mobileStation.fFradius = 5;
+                        mobileStation.ID = 662;
+                        fStations.Add(mobileStation);
+                        fuelPump mobilePump = new fuelPump();
                         Checkpoint cp = new Checkpoint(); //change color on loadstation function
                         // Colour rule for the checkpoint: mobFT 0 gives yellow and 1 gives red,
                         // the same colours loadFuelPumps uses for fuelType 1 and 0.
@@ -1249,25 +1249,25 @@ namespace velbeRa
                         cp.Diameter = 3;
                         cp.Position = Player.Character.Position;
                         cp.Visible = true;
-                        fting.c = cp;
+                        mobilePump.c = cp;
 
                         // mobFT 0 gives fuelType 1 and mobFT 1 gives fuelType 0; refuelCar
                         // compares this with the vehicle's carDB fuel type.
                         if (mobFT == 0)
                         {
-                            fting.fuelType = 1;
+                            mobilePump.fuelType = 1;
                         }
                         else
                         {
-                            fting.fuelType = 0;
+                            mobilePump.fuelType = 0;
                         }
                         // The pump sits at the player's position, so refueling works only near the
                         // spot where the tanker was stopped.
-                        fting.ID = 662;
-                        fting.pos = Player.Character.Position;
-                        fting.stationID = 662;
-                        fting.stationName = "Mobile Station";
-                        fPumps.Add(fting);
+                        mobilePump.ID = 662;
+                        mobilePump.pos = Player.Character.Position;
+                        mobilePump.stationID = 662;
+                        mobilePump.stationName = "Mobile Station";
+                        fPumps.Add(mobilePump);
 
                         petTank.HazardLightsOn = true;
 
@@ -1425,8 +1425,8 @@ namespace velbeRa
                     {
                         if (fp.stationID == fs.ID)
                         {
-                            petPrice = fs.iFDprice;
-                            disPrice = fs.mPrice;
+                            disPrice = fs.iFDprice;
+                            petPrice = fs.mPrice;
                             break;
                         }
                     }
@@ -1449,7 +1449,7 @@ namespace velbeRa
                                         {
                                             if (fp.fuelType == ci.fuelType)//do pump type check
                                             {
-                                                if (fp.fuelType == 0) { actPrice = disPrice; } else { actPrice = petPrice; }
+                                                if (fp.fuelType == 0) { actPrice = petPrice; } else { actPrice = disPrice; }
                                                 // Strictly greater: with a price of 150 the player
                                                 // needs at least 151.
                                                 if (Player.Money > actPrice)//check there is enough money, actprice depends on fuel type
@@ -1588,11 +1588,11 @@ namespace velbeRa
             FileStream file = new FileStream(dataPath + "/fuelPumps.xml", FileMode.Open);
             doc.Load(file);
 
-            XmlNodeList prIDs = doc.GetElementsByTagName("FuelPump");
+            XmlNodeList pumps = doc.GetElementsByTagName("FuelPump");
 
             // A pump missing one child shifts every later pump's values by one, and a missing last
             // element makes the indexer return null and InnerText throw.
-            for (int i = 0; i < prIDs.Count; i++)
+            for (int i = 0; i < pumps.Count; i++)
             {
                 XmlElement idEle = doc.GetElementsByTagName("FuelPump")[i] as XmlElement;
                 XmlElement stIDEle = doc.GetElementsByTagName("StationID")[i] as XmlElement;
@@ -1660,9 +1660,9 @@ namespace velbeRa
             FileStream file = new FileStream(dataPath + "/fuelStations.xml", FileMode.Open);
             doc.Load(file);
 
-            XmlNodeList prIDs = doc.GetElementsByTagName("FuelStation");
+            XmlNodeList stations = doc.GetElementsByTagName("FuelStation");
 
-            for (int i = 0; i < prIDs.Count; i++)
+            for (int i = 0; i < stations.Count; i++)
             {
                 XmlElement idEle = doc.GetElementsByTagName("FuelStation")[i] as XmlElement;
                 XmlElement nameEle = doc.GetElementsByTagName("Name")[i] as XmlElement;
@@ -1708,9 +1708,9 @@ namespace velbeRa
             FileStream file = new FileStream(dataPath + "/fuelStations.xml", FileMode.Open);
             doc.Load(file);
 
-            XmlNodeList prIDs = doc.GetElementsByTagName("FuelStation");
+            XmlNodeList stations = doc.GetElementsByTagName("FuelStation");
 
-            for (int i = 0; i < prIDs.Count; i++)
+            for (int i = 0; i < stations.Count; i++)
             {
                 XmlElement idEle = doc.GetElementsByTagName("FuelStation")[i] as XmlElement;
                 XmlElement nameEle = doc.GetElementsByTagName("Name")[i] as XmlElement;
@@ -1803,7 +1803,7 @@ namespace velbeRa
 
             for (int i = 0; i < cars.Count; i++)
             {
-                XmlElement carName = doc.GetElementsByTagName("Car")[i] as XmlElement;
+                XmlElement carEle = doc.GetElementsByTagName("Car")[i] as XmlElement;
                 XmlElement hash = doc.GetElementsByTagName("Hash")[i] as XmlElement;
                 XmlElement name = doc.GetElementsByTagName("Name")[i] as XmlElement;
                 XmlElement posX = doc.GetElementsByTagName("PosX")[i] as XmlElement;
@@ -1817,7 +1817,7 @@ namespace velbeRa
 
                 
                 carStore newSCar = new carStore();
-                newSCar.ID = int.Parse(carName.GetAttribute("ID"));
+                newSCar.ID = int.Parse(carEle.GetAttribute("ID"));
                 newSCar.vehName = name.InnerText;
                 // The hash must be an integer string, since it goes through int.Parse.
                 newSCar.vehHash = int.Parse(hash.InnerText);
@@ -1861,7 +1861,7 @@ namespace velbeRa
                 // IDs.
                 root.SetAttribute("ID", counter.ToString());
                 counter++;
-                XmlElement carHas = doc.CreateElement("Hash");
+                XmlElement hash = doc.CreateElement("Hash");
                 XmlElement name = doc.CreateElement("Name");
                 XmlElement posX = doc.CreateElement("PosX");
                 XmlElement posY = doc.CreateElement("PosY");
@@ -1883,7 +1883,7 @@ namespace velbeRa
                 XmlText cEngDam = doc.CreateTextNode(carStore.engineDam.ToString());
                 XmlText fLeft = doc.CreateTextNode(carStore.fuelLeft.ToString());
 
-                carHas.AppendChild(hashVal);
+                hash.AppendChild(hashVal);
                 name.AppendChild(nameVal);
                 posX.AppendChild(vPositionX);
                 posY.AppendChild(vPositionY);
@@ -1894,7 +1894,7 @@ namespace velbeRa
                 engDam.AppendChild(cEngDam);
                 fuelLeft.AppendChild(fLeft);
 
-                root.AppendChild(carHas);
+                root.AppendChild(hash);
                 root.AppendChild(name);
                 root.AppendChild(posX);
                 root.AppendChild(posY);
